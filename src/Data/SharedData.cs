@@ -1,0 +1,40 @@
+using System;
+using System.Data.SqlServerCe;
+using System.Data;
+
+namespace MobileWallet.Data
+{
+    public class SharedData
+    {
+        public int GetLastIdentity(SqlCeConnection connection)
+        {
+            return GetLastIdentity(connection, null);
+        }
+
+        public int GetLastIdentity(SqlCeConnection connection, SqlCeTransaction transaction)
+        {
+            SqlCeCommand command = null;
+
+            try
+            {
+                command = new SqlCeCommand("SELECT @@IDENTITY", connection);
+                command.CommandType = CommandType.Text;
+
+                if (transaction != null)
+                {
+                    command.Transaction = transaction;
+                }
+
+                int identity = Convert.ToInt32(command.ExecuteScalar());
+                return identity;
+            }
+            finally
+            {
+                if (command != null)
+                {
+                    command.Dispose();
+                }
+            }
+        }
+    }
+}

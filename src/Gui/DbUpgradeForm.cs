@@ -1,0 +1,60 @@
+using System;
+using System.Windows.Forms;
+using MobileWallet.Business;
+using MobileWallet.Data;
+
+namespace MobileWallet.Gui
+{
+    public partial class DbUpgradeForm : Form
+    {
+		public DbUpgradeForm()
+		{
+			InitializeComponent();
+		}
+
+        public void DoUpgrade(int dbBuildNumber)
+        {
+            Application.DoEvents();
+
+            DbUpgrade dbUpgrade = new DbUpgrade();
+            System.Collections.Generic.List<string> upgradeStatements = dbUpgrade.GetUpgradeStatements(dbBuildNumber);
+
+            this.pb.Maximum = upgradeStatements.Count;
+
+            DbUpgrades dbUpgrades = new DbUpgrades();
+            // Subscribed before the work is queued so no Progress event is missed.
+            dbUpgrades.Progress += new EventHandler(this.doUpgrade_Progress);
+            // The statements run on a thread-pool thread, while ShowDialog below blocks this
+            // caller until the form closes.
+            System.Threading.ThreadPool.QueueUserWorkItem(
+                delegate
+                {
+                    dbUpgrades.UpgradeDatabase(upgradeStatements);
+                }
+                );
+
+            this.ShowDialog();
+        }
+
+        private void doUpgrade_Progress(object sender, EventArgs e)
+        {
+            // Progress is raised on the worker thread; Invoke moves the update onto the UI thread.
+            this.Invoke(new ProgressDelegate(
+                delegate
+                {
+                    this.pb.Value += 1;
+                    Application.DoEvents();
+
+                    // One step is counted per statement; the dialog closes after the last one.
+                    if (this.pb.Value == this.pb.Maximum)
+                    {
+                        MessageBox.Show("Database upgrade successful!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                        this.Close();
+                    }
+                }
+                ));
+        }
+
+        private delegate void ProgressDelegate();
+    }
+}
