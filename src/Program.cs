@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace MobileWallet
@@ -11,6 +12,12 @@ namespace MobileWallet
             // Registered before Application.Run, so failures while building the main form are
             // reported too. The process still ends after the handler returns.
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
+            // Mono hands failures in the window's own events to Application.ThreadException instead,
+            // and there the program carries on after the message.
+            Application.ThreadException += delegate(object sender, ThreadExceptionEventArgs e)
+            {
+                CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e.Exception, false));
+            };
             Application.Run(new Gui.MainForm());
         }
 

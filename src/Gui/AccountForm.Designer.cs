@@ -136,7 +136,7 @@ namespace MobileWallet.Gui
             // 
             // chkIsClosed
             // 
-            this.chkIsClosed.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.accountBindingSource, "IsClosed", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.chkIsClosed.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.accountBindingSource, "IsClosed", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.chkIsClosed.Location = new System.Drawing.Point(3, 149);
             this.chkIsClosed.Name = "chkIsClosed";
             this.chkIsClosed.Size = new System.Drawing.Size(152, 20);

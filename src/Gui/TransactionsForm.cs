@@ -563,13 +563,20 @@ namespace MobileWallet.Gui
             // PositionChanged handler selects it.
             if (this.transactionBindingSource.Count > 0)
             {
-                if (this.transactionBindingSource.Count == 1)
-                    this.gridTransactions.Select(0);
-                else
+                try
                 {
-                    this.gridTransactions.UnSelect(this.gridTransactions.CurrentRowIndex);
-                    this.transactionBindingSource.Position = this.transactionBindingSource.Count - 1;
+                    if (this.transactionBindingSource.Count == 1)
+                        this.gridTransactions.Select(0);
+                    else
+                        this.gridTransactions.UnSelect(this.gridTransactions.CurrentRowIndex);
                 }
+                catch (IndexOutOfRangeException)
+                {
+                    // Mono's DataGrid takes its rows only when it is shown, so none can be
+                    // selected yet.
+                }
+                if (this.transactionBindingSource.Count > 1)
+                    this.transactionBindingSource.Position = this.transactionBindingSource.Count - 1;
             }
 
             // Puts the cursor back to the default once loading is done.
@@ -587,7 +594,16 @@ namespace MobileWallet.Gui
         {
             int currentRow = this.gridTransactions.CurrentRowIndex;
 
+            // Once shown, Mono's DataGrid fails when its list grows from empty under it, so the grid
+            // lets go of the list while it is swapped and takes the new one afresh.
+            bool rebindGrid = this.gridTransactions.IsHandleCreated;
+            if (rebindGrid)
+                this.gridTransactions.DataSource = null;
+
             this.transactionBindingSource.DataSource = Transaction.FilterListForBinding(((Account)this.accountBindingSource.Current).Transactions, this.mnuShowVoidTransactions.Checked);
+
+            if (rebindGrid)
+                this.gridTransactions.DataSource = this.transactionBindingSource;
 
             if (!dontSelect && this.transactionBindingSource.Count > 0 && currentRow > -1)
             {
@@ -681,12 +697,20 @@ namespace MobileWallet.Gui
         /// </summary>
         private void transactionBindingSource_PositionChanged(object sender, EventArgs e)
         {
-            // On an empty list Current is null, so the menu checks are left as they are.
-            if (this.transactionBindingSource.Count > 0)
+            // On an empty list Current is null, so the menu checks are left as they are. Mono
+            // also raises this event with no position while it swaps in a new list.
+            if (this.transactionBindingSource.Position > -1)
             {
                 // Keeps the menu and context-menu checks in step with the reconciled and void
                 // flags of the current transaction.
-                this.gridTransactions.Select(this.transactionBindingSource.Position);
+                try
+                {
+                    this.gridTransactions.Select(this.transactionBindingSource.Position);
+                }
+                catch (IndexOutOfRangeException)
+                {
+                    // As above: before the form is shown the grid has no rows to select.
+                }
                 this.mnuMarkAsReconciled.Checked = ((Transaction)transactionBindingSource.Current).IsReconciled;
                 this.ctxMarkAsReconciled.Checked = this.mnuMarkAsReconciled.Checked;
                 this.mnuMarkAsVoid.Checked = ((Transaction)transactionBindingSource.Current).IsVoid;
@@ -860,13 +884,13 @@ namespace MobileWallet.Gui
         }
 
         /// <summary>
-        /// The balance is computed over the bound, filtered list. ResetCurrentItem refreshes the
-        /// balance labels bound to the account.
+        /// The balance is computed over the bound, filtered list. ResetBindings refreshes the
+        /// balance labels bound to the account (Mono ignores ResetCurrentItem for an Account).
         /// </summary>
         private void RecalculateClosingBalance(Account accountObject)
         {
             accountObject.CalculateClosingBalance((List<Transaction>)this.transactionBindingSource.DataSource);
-            this.accountBindingSource.ResetCurrentItem();
+            this.accountBindingSource.ResetBindings(false);
         }
 
         private void ToggleReconciled()
@@ -903,8 +927,9 @@ namespace MobileWallet.Gui
                 this.ctxMarkAsReconciled.Checked = this.mnuMarkAsReconciled.Checked;
 
                 // Writing the item back to its position makes the grid redraw the row's marker
-                // column.
+                // column; Mono's grid needs to be told to repaint as well.
                 transactionBindingSource[transactionBindingSource.Position] = transaction;
+                this.gridTransactions.Invalidate();
             }
             finally
             {
@@ -984,6 +1009,7 @@ namespace MobileWallet.Gui
                 this.ctxMarkAsVoid.Checked = this.mnuMarkAsVoid.Checked;
 
                 transactionBindingSource[transactionBindingSource.Position] = transaction;
+                this.gridTransactions.Invalidate();
 
                 //The closing balance is affected
                 RecalculateClosingBalance((Account)accountBindingSource.Current);
