@@ -851,6 +851,9 @@ namespace MobileWallet.Gui
                 Transaction newTransaction = newForm.Add(account.Id, account.Name);
                 if (newTransaction != null)
                 {
+                    // The bound list may be the account's own list and grow from empty here;
+                    // ResortList gives the grid its list back (see RefilterList).
+                    this.gridTransactions.DataSource = null;
                     account.Transactions.Add(newTransaction);
                     transactionBindingSource.ResetBindings(false);
 
