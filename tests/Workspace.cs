@@ -12,6 +12,14 @@ namespace MobileWallet.Tests
     {
         public static readonly string DatabaseFile = Resources.InstalledPath + "Beldatra's Mobile Wallet.sdf";
 
+        /// <summary>
+        /// Starts from a copy of the shipped empty database, as the first start does.
+        /// </summary>
+        public static void NewDatabase()
+        {
+            File.Copy(Resources.InstalledPath + "Empty.gmw", DatabaseFile, true);
+        }
+
         public static object Call(object target, string method, params object[] arguments)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)

@@ -326,11 +326,9 @@ namespace MobileWallet.Data
                     dbTransaction.Commit();
                 }
 
-                // The in-memory flag is cleared only after the write and commit succeed.
-                if (transactionToUpdate.IsReconciled)
-                {
-                    transactionToUpdate.IsReconciled = false;
-                }
+                // The in-memory mark, reconciled or void, is cleared as the row's is, and only after
+                // the write and commit succeed.
+                transactionToUpdate.MarkedAs = Transaction.MarkedAsOptions.Unmarked;
             }
             catch
             {

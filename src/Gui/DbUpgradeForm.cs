@@ -24,6 +24,9 @@ namespace MobileWallet.Gui
             DbUpgrades dbUpgrades = new DbUpgrades();
             // Subscribed before the work is queued so no Progress event is missed.
             dbUpgrades.Progress += new EventHandler(this.doUpgrade_Progress);
+            // Invoke needs the window handle, and the worker can get there before ShowDialog
+            // below would create it.
+            this.CreateHandle();
             // The statements run on a thread-pool thread, while ShowDialog below blocks this
             // caller until the form closes.
             System.Threading.ThreadPool.QueueUserWorkItem(

@@ -378,7 +378,9 @@ namespace MobileWallet.Gui
 						//do database upgrade here
 						if (!CheckAndUpgradeDatabase())
 						{
+							// The old database cannot be read, so nothing is loaded from it.
 							this.Close();
+							return;
 						}
 
 						LoadAccounts();
@@ -391,15 +393,15 @@ namespace MobileWallet.Gui
 					}
 					else if (createDatabaseResult == CreateDatabaseResult.NewDbCreated)
 					{
+						// A newly created database has no rows, so the lists are set to empty
+						// rather than loaded, whatever the answer below. This gives NewAccount a
+						// List<Account> DataSource to cast and a list to add to. _payeesList is set
+						// directly because no payee thread is started on this path.
+						_fullAccountsList = new List<Account>();
+						accountBindingSource.DataSource = new List<Account>();
+						_payeesList = new List<Payee>();
 						if (MessageBox.Show("Welcome to Beldatra's Mobile Wallet!\r\nWould you like to add your first account now?", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 						{
-							// A newly created database has no rows, so the lists are set to empty
-							// rather than loaded. This gives NewAccount a List<Account> DataSource
-							// to cast and a list to add to. _payeesList is set directly because no
-							// payee thread is started on this path.
-							_fullAccountsList = new List<Account>();
-							accountBindingSource.DataSource = new List<Account>();
-							_payeesList = new List<Payee>();
 							NewAccount();
 						}
 					}

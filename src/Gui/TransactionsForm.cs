@@ -777,7 +777,8 @@ namespace MobileWallet.Gui
                     }
                 }
 
-                if (((Transaction)transactionBindingSource.Current).IsVoid)
+                bool wasVoid = ((Transaction)transactionBindingSource.Current).IsVoid;
+                if (wasVoid)
                 {
                     if (MessageBox.Show("Editing a reconciled transaction causes it to no longer be void. Would you like to continue?", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
                     {
@@ -793,12 +794,14 @@ namespace MobileWallet.Gui
                 Transaction originalTransaction = editForm.Edit((Transaction)transactionBindingSource.Current, ((Account)accountBindingSource.Current).Name);
 
                 //Restore the original
+                transactionBindingSource[transactionBindingSource.Position] = originalTransaction;
                 ((Account)accountBindingSource.DataSource).Transactions[((Account)accountBindingSource.DataSource).Transactions.IndexOf((Transaction)transactionBindingSource.Current)] = (Transaction)transactionBindingSource[transactionBindingSource.Position];
 
                 if (editForm.DialogResult == DialogResult.OK)
                 {
-                    // The closing balance is recalculated only when the amount changed.
-                    if (((Transaction)transactionBindingSource.Current).AmountIsDirty)
+                    // The closing balance is recalculated only when the amount changed or the
+                    // edit cleared a void mark.
+                    if (((Transaction)transactionBindingSource.Current).AmountIsDirty || wasVoid)
                         RecalculateClosingBalance((Account)accountBindingSource.Current);
 
                     // A changed date can move the transaction in the sort order. After resorting,
@@ -905,7 +908,7 @@ namespace MobileWallet.Gui
 
                 // The transaction is found in the account's own list by reference, so the change
                 // made here lands on the object that the list holds.
-                Transaction transaction = ((Account)accountBindingSource.Current).Transactions[((Account)accountBindingSource.Current).Transactions.IndexOf((Transaction)transactionBindingSource.Current)];
+                Transaction transaction = this.transactionBindingSource.Current == null ? null : ((Account)accountBindingSource.Current).Transactions[((Account)accountBindingSource.Current).Transactions.IndexOf((Transaction)transactionBindingSource.Current)];
                 if (transaction == null)
                 {
                     MessageBox.Show("Please select a transaction.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
@@ -989,7 +992,7 @@ namespace MobileWallet.Gui
                 Cursor.Current = Cursors.WaitCursor;
                 Application.DoEvents();
 
-                Transaction transaction = ((Account)accountBindingSource.Current).Transactions[((Account)accountBindingSource.Current).Transactions.IndexOf((Transaction)transactionBindingSource.Current)];
+                Transaction transaction = this.transactionBindingSource.Current == null ? null : ((Account)accountBindingSource.Current).Transactions[((Account)accountBindingSource.Current).Transactions.IndexOf((Transaction)transactionBindingSource.Current)];
                 if (transaction == null)
                 {
                     MessageBox.Show("Please select a transaction.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
