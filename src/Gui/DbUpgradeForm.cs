@@ -28,15 +28,19 @@ namespace MobileWallet.Gui
             // below would create it.
             this.CreateHandle();
             // The statements run on a thread-pool thread, while ShowDialog below blocks this
-            // caller until the form closes.
+            // caller until the form closes. The form closes on the last statement's progress,
+            // before the worker commits, so the caller then waits for the commit too.
+            System.Threading.ManualResetEvent upgraded = new System.Threading.ManualResetEvent(false);
             System.Threading.ThreadPool.QueueUserWorkItem(
                 delegate
                 {
                     dbUpgrades.UpgradeDatabase(upgradeStatements);
+                    upgraded.Set();
                 }
                 );
 
             this.ShowDialog();
+            upgraded.WaitOne();
         }
 
         private void doUpgrade_Progress(object sender, EventArgs e)
