@@ -1,14 +1,15 @@
 -- The empty database that the program copies to its database file on the first start.
+-- Names compare without regard to case, as in SQL Server Compact, so lists come in name order.
 CREATE TABLE Account (
     Id integer PRIMARY KEY AUTOINCREMENT,
-    Name nvarchar(50) NOT NULL,
+    Name nvarchar(50) NOT NULL COLLATE NOCASE,
     AccountNumber nvarchar(50),
     OpeningBalance real NOT NULL,
     IsClosed bit NOT NULL DEFAULT 0
 );
 CREATE TABLE Payee (
     Id integer PRIMARY KEY AUTOINCREMENT,
-    Name nvarchar(50) NOT NULL
+    Name nvarchar(50) NOT NULL COLLATE NOCASE
 );
 CREATE TABLE [Transaction] (
     Id integer PRIMARY KEY AUTOINCREMENT,
