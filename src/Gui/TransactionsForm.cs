@@ -964,16 +964,16 @@ namespace MobileWallet.Gui
         }
 
         /// <summary>
-        /// The bound list is rebuilt first. The account's list is then sorted in place with
-        /// TransactionComparer.
+        /// The account's list is sorted in place with TransactionComparer first, so that the bound
+        /// list rebuilt from it comes in the new order.
         /// </summary>
         private void ResortList()
         {
-            RefilterList(false);
-
             TransactionComparer comparer = new TransactionComparer();
 
             ((Account)this.accountBindingSource.DataSource).Transactions.Sort(comparer.Compare);
+
+            RefilterList(false);
         }
 
         private void mnuMarkAsVoid_Click(object sender, EventArgs e)
