@@ -8,4 +8,4 @@ dotnet build MobileWallet.Tests.csproj
 runner="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 export MONO_REGISTRY_PATH="$(mktemp -d)"
 cd bin/Debug/net48
-xvfb-run -a mono "$runner" MobileWallet.Tests.dll -noshadow -parallel none
+timeout 900 xvfb-run -a mono "$runner" MobileWallet.Tests.dll -noshadow -parallel none "$@"
