@@ -685,6 +685,10 @@ namespace MobileWallet.Gui
         private void TransactionForm_Activated(object sender, EventArgs e)
         {
             CheckSipEnabled();
+            // Mono's grid takes its list only when shown, and then starts on the first row; it is
+            // moved to the transaction the list is on, as the constructor meant.
+            if (this.transactionBindingSource.Position > -1)
+                this.gridTransactions.CurrentRowIndex = this.transactionBindingSource.Position;
         }
 
         private void TransactionForm_Resize(object sender, EventArgs e)
@@ -709,7 +713,8 @@ namespace MobileWallet.Gui
                 }
                 catch (IndexOutOfRangeException)
                 {
-                    // As above: before the form is shown the grid has no rows to select.
+                    // As above: the grid has no rows to select before the form is shown, nor
+                    // while its list is swapped.
                 }
                 this.mnuMarkAsReconciled.Checked = ((Transaction)transactionBindingSource.Current).IsReconciled;
                 this.ctxMarkAsReconciled.Checked = this.mnuMarkAsReconciled.Checked;
