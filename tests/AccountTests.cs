@@ -21,12 +21,6 @@ namespace MobileWallet.Tests
             return form;
         }
 
-        private static List<string> Listed(MainForm form)
-        {
-            return ((List<Account>)((BindingSource)Workspace.Field(form, "accountBindingSource")).DataSource)
-                .ConvertAll(a => a.DisplayName);
-        }
-
         [Fact]
         public void NewAccountKeepsTheDialogOpenUntilTheAccountIsValid()
         {
@@ -47,7 +41,7 @@ namespace MobileWallet.Tests
                 Assert.Equal(new[] { "You must specify a name for the account", "The name you specified already exists",
                     "The account number you specified already exists" }, dialogs.Messages);
                 Assert.Equal(0, dialogs.Unanswered);
-                Assert.Equal(new[] { "Bank", "Cash" }, Listed(form));
+                Assert.Equal(new[] { "Bank", "Cash" }, Workspace.Listed(form));
                 Account stored = new Accounts().GetList()[0];
                 Assert.Equal("456", stored.AccountNumber);
                 Assert.Equal(25f, stored.OpeningBalance);
@@ -64,13 +58,13 @@ namespace MobileWallet.Tests
                 .Form("AccountForm", delegate(Form dialog) { Dialogs.Enter(dialog, "txtName", "Purse"); dialog.DialogResult = DialogResult.Cancel; }))
             {
                 Workspace.Call(form, "ChangeAccount");
-                Assert.Equal(new[] { "Cash", "Wallet" }, Listed(form));
+                Assert.Equal(new[] { "Cash", "Wallet" }, Workspace.Listed(form));
 
                 Workspace.Call(form, "ChangeAccount");
-                Assert.Equal(new[] { "Wallet" }, Listed(form));
+                Assert.Equal(new[] { "Wallet" }, Workspace.Listed(form));
 
                 Workspace.Call(form, "ChangeAccount");
-                Assert.Equal(new[] { "Wallet" }, Listed(form));
+                Assert.Equal(new[] { "Wallet" }, Workspace.Listed(form));
                 Assert.Equal(new[] { "Cash (Closed)", "Wallet" }, new Accounts().GetList().ConvertAll(a => a.DisplayName));
             }
 
@@ -87,16 +81,16 @@ namespace MobileWallet.Tests
         {
             using (MainForm form = Started("INSERT INTO Account (Name, OpeningBalance, IsClosed) VALUES ('Bank', 0, 1), ('Cash', 0, 0)"))
             {
-                Assert.Equal(new[] { "Cash" }, Listed(form));
+                Assert.Equal(new[] { "Cash" }, Workspace.Listed(form));
                 Workspace.Call(form, "ClickShowClosedAccounts");
-                Assert.Equal(new[] { "Bank (Closed)", "Cash" }, Listed(form));
+                Assert.Equal(new[] { "Bank (Closed)", "Cash" }, Workspace.Listed(form));
             }
             Assert.True(Settings.ShowClosedAccounts);
 
             using (MainForm form = new MainForm())
             {
                 Workspace.Activate(form);
-                Assert.Equal(new[] { "Bank (Closed)", "Cash" }, Listed(form));
+                Assert.Equal(new[] { "Bank (Closed)", "Cash" }, Workspace.Listed(form));
             }
             Settings.ShowClosedAccounts = false;
         }

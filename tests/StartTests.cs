@@ -17,11 +17,6 @@ namespace MobileWallet.Tests
     /// </summary>
     public class StartTests
     {
-        private static List<Account> Listed(MainForm form)
-        {
-            return (List<Account>)((BindingSource)Workspace.Field(form, "accountBindingSource")).DataSource;
-        }
-
         [Fact]
         public void FirstStartCopiesTheEmptyDatabaseAndWelcomes()
         {
@@ -44,7 +39,7 @@ namespace MobileWallet.Tests
                 Workspace.Activate(form);
                 Workspace.Call(form, "NewAccount");
                 Assert.Equal(0, dialogs.Unanswered);
-                Assert.Empty(Listed(form));
+                Assert.Empty(Workspace.Listed(form));
             }
         }
 
@@ -79,7 +74,7 @@ namespace MobileWallet.Tests
             using (Dialogs dialogs = new Dialogs())
             {
                 Workspace.Activate(form);
-                Assert.Equal(new[] { "Cash", "savings" }, Listed(form).ConvertAll(a => a.Name));
+                Assert.Equal(new[] { "Cash", "savings" }, Workspace.Listed(form));
                 Assert.Equal("Shop", ((List<Payee>)Workspace.Field(form, "_payeesList"))[0].Name);
                 Assert.Empty(dialogs.Opened);
             }
@@ -105,7 +100,7 @@ namespace MobileWallet.Tests
             {
                 Workspace.Activate(form);
                 Assert.Equal(new[] { "Your database requires an upgrade. Would you like to proceed?", "Database upgrade successful!" }, dialogs.Messages);
-                Assert.Equal(new[] { "Cash" }, Listed(form).ConvertAll(a => a.Name));
+                Assert.Equal(new[] { "Cash" }, Workspace.Listed(form));
             }
             Assert.Equal(2, new DbUpgrades().GetDbBuildNumber());
             Assert.Equal("1,0", Workspace.Scalar("SELECT group_concat(MarkedAs) FROM [Transaction]"));

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
+using MobileWallet.Business;
 using MobileWallet.Gui;
 using MobileWallet.Properties;
 
@@ -78,6 +81,15 @@ namespace MobileWallet.Tests
             ManualResetEvent payeesLoaded = (ManualResetEvent)Field(form, "_waitForPayeeLoad");
             if (payeesLoaded != null)
                 payeesLoaded.WaitOne();
+        }
+
+        /// <summary>
+        /// The accounts the main window lists, as it shows their names.
+        /// </summary>
+        public static List<string> Listed(MainForm form)
+        {
+            return ((List<Account>)((BindingSource)Field(form, "accountBindingSource")).DataSource)
+                .ConvertAll(a => a.DisplayName);
         }
 
         public static object Call(object target, string method, params object[] arguments)
