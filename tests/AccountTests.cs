@@ -32,7 +32,7 @@ namespace MobileWallet.Tests
                 .Message(DialogResult.OK)
                 .Form("AccountForm", delegate(Form dialog) { Dialogs.Enter(dialog, "txtName", "Bank"); Dialogs.Enter(dialog, "txtAccountNumber", "123"); dialog.DialogResult = DialogResult.OK; })
                 .Message(DialogResult.OK)
-                .Form("AccountForm", delegate(Form dialog) { Dialogs.Enter(dialog, "txtAccountNumber", "456"); Dialogs.Enter(dialog, "txtOpeningBalance", "25"); dialog.DialogResult = DialogResult.OK; })
+                .Form("AccountForm", delegate(Form dialog) { Dialogs.Enter(dialog, "txtAccountNumber", "456"); Dialogs.Enter(dialog, "txtOpeningBalance", "-"); Dialogs.Enter(dialog, "txtOpeningBalance", "-25"); dialog.DialogResult = DialogResult.OK; })
                 .Form("AccountForm", delegate(Form dialog) { Dialogs.Enter(dialog, "txtName", "Other"); dialog.DialogResult = DialogResult.Cancel; }))
             {
                 Workspace.Call(form, "NewAccount");
@@ -44,8 +44,12 @@ namespace MobileWallet.Tests
                 Assert.Equal(new[] { "Bank", "Cash" }, Workspace.Listed(form));
                 Account stored = new Accounts().GetList()[0];
                 Assert.Equal("456", stored.AccountNumber);
-                Assert.Equal(25f, stored.OpeningBalance);
+                Assert.Equal(-25f, stored.OpeningBalance);
+
+                Workspace.Call(form, "ClickShowClosedAccounts");
+                Assert.Equal(new[] { "Bank", "Cash" }, Workspace.Listed(form));
             }
+            Settings.ShowClosedAccounts = false;
         }
 
         [Fact]

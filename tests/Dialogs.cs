@@ -66,8 +66,14 @@ namespace MobileWallet.Tests
                 Messages.Add((string)top.GetType().GetField("msgbox_text",
                     BindingFlags.Instance | BindingFlags.NonPublic).GetValue(top));
             // Answered from the dialog's message loop rather than from inside this tick, since the
-            // answer may open another dialog that needs the timer again.
-            top.BeginInvoke(_answers.Dequeue().Value, top);
+            // answer may open another dialog that needs the timer again. An answer that fails is
+            // kept among the messages and cancels its dialog, so the test fails instead of waiting.
+            Action<Form> answer = _answers.Dequeue().Value;
+            top.BeginInvoke((MethodInvoker)delegate
+            {
+                try { answer(top); }
+                catch (Exception failure) { Messages.Add(failure.Message); top.DialogResult = DialogResult.Cancel; }
+            });
         }
 
         /// <summary>Types into a named text box or checks a named check box of a dialog.</summary>

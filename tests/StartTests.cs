@@ -75,6 +75,10 @@ namespace MobileWallet.Tests
             {
                 Workspace.Activate(form);
                 Assert.Equal(new[] { "Cash", "savings" }, Workspace.Listed(form));
+                // A tap below the last account, where Mono's grid would start a new, unstored one.
+                form.Show();
+                ((DataGrid)Workspace.Field(form, "gridAccounts")).CurrentRowIndex = 2;
+                Assert.Equal(new[] { "Cash", "savings" }, Workspace.Listed(form));
                 Assert.Equal("Shop", ((List<Payee>)Workspace.Field(form, "_payeesList"))[0].Name);
                 Assert.Empty(dialogs.Opened);
             }

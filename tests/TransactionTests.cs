@@ -98,6 +98,8 @@ namespace MobileWallet.Tests
                 .Form("TransactionForm", delegate(Form dialog)
                 {
                     Dialogs.Enter(dialog, "txtPayee", "shop");
+                    // Typed as a person types it: the text does not parse while it is a lone "-".
+                    Dialogs.Enter(dialog, "txtAmount", "-");
                     Dialogs.Enter(dialog, "txtAmount", "-2");
                     Dialogs.Enter(dialog, "dtpDateAdded", new DateTime(2026, 1, 1));
                     dialog.DialogResult = DialogResult.OK;
@@ -141,7 +143,8 @@ namespace MobileWallet.Tests
                 {
                     Dialogs.Enter(dialog, "txtAmount", "-50");
                     dialog.DialogResult = DialogResult.Cancel;
-                }))
+                })
+                .Message(DialogResult.No))
             {
                 Bound(form).Position = 0;
                 Workspace.Call(form, "EditTransaction");
@@ -157,6 +160,11 @@ namespace MobileWallet.Tests
 
                 Assert.Equal(new[] { -4f, -6f }, Amounts(form));
                 Assert.Equal(new[] { -4f, -6f }, AccountOf(form).Transactions.FindAll(t => !t.IsVoid).ConvertAll(t => t.Amount));
+
+                Workspace.Call(form, "ClickShowVoidTransactions");
+                Bound(form).Position = 0;
+                Workspace.Call(form, "EditTransaction");
+                Assert.Equal("Editing a void transaction causes it to no longer be void. Would you like to continue?", dialogs.Messages[1]);
                 Assert.Equal(0, dialogs.Unanswered);
             }
         }

@@ -113,6 +113,7 @@ namespace MobileWallet.Gui
             this.txtOpeningBalance.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.txtOpeningBalance.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.accountBindingSource, "OpeningBalance", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, null, "C2"));
+            this.txtOpeningBalance.DataBindings[0].Parse += new System.Windows.Forms.ConvertEventHandler(UiUtils.ParseAmount);
             this.txtOpeningBalance.Location = new System.Drawing.Point(117, 57);
             this.txtOpeningBalance.MaxLength = 50;
             this.txtOpeningBalance.Name = "txtOpeningBalance";

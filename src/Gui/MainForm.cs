@@ -193,6 +193,7 @@ namespace MobileWallet.Gui
 
 
 			this.accountBindingSource.DataSource = typeof(Account);
+			this.accountBindingSource.AllowNew = false;
 			this.gridAccounts.BackgroundColor = System.Drawing.SystemColors.Window;
 			this.gridAccounts.ContextMenu = ctxMenu;
 			this.gridAccounts.DataSource = this.accountBindingSource;
@@ -200,6 +201,7 @@ namespace MobileWallet.Gui
 			this.gridAccounts.Location = new System.Drawing.Point(0, 20);
 			this.gridAccounts.Name = "gridAccounts";
 			this.gridAccounts.RowHeadersVisible = false;
+			this.gridAccounts.ReadOnly = true;
 			this.gridAccounts.Size = new System.Drawing.Size(240, 248);
 			this.gridAccounts.TabIndex = 1;
 			this.gridAccounts.TableStyles.Add(this.dataGridTableStyleAccount);
@@ -669,11 +671,11 @@ namespace MobileWallet.Gui
 
 		private void ResortList()
 		{
+			//ReSort the full list, so that every list filtered from it comes in name order
+			AccountComparer comparer = new AccountComparer();
+			_fullAccountsList.Sort(comparer.Compare);
 			//Filter
 			ReFilterList();
-			//ReSort
-			AccountComparer comparer = new AccountComparer();
-			((List<Account>)accountBindingSource.DataSource).Sort(comparer.Compare);
 		}
 		#endregion
 
@@ -777,7 +779,7 @@ namespace MobileWallet.Gui
 			// The grid is bound to a new filtered list built from _fullAccountsList on every call.
 			// The full list stays the single source, and accountBindingSource.DataSource is
 			// replaced each time.
-			accountBindingSource.DataSource = Account.FilterListForBinding(_fullAccountsList, mnuShowClosedAccounts.Checked);
+			UiUtils.SwapGridList(gridAccounts, accountBindingSource, Account.FilterListForBinding(_fullAccountsList, mnuShowClosedAccounts.Checked));
 		}
 
 		private void ctxShowClosedAccounts_Click(object sender, EventArgs e)

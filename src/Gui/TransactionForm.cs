@@ -130,6 +130,7 @@ namespace MobileWallet.Gui
             // txtAmount
             // 
             this.txtAmount.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.transactionBindingSource, "Amount", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, null, "C2"));
+            this.txtAmount.DataBindings[0].Parse += new System.Windows.Forms.ConvertEventHandler(UiUtils.ParseAmount);
             this.txtAmount.Location = new System.Drawing.Point(68, 85);
             this.txtAmount.Name = "txtAmount";
             this.txtAmount.Size = new System.Drawing.Size(169, 21);

@@ -210,6 +210,7 @@ namespace MobileWallet.Gui
             this.gridTransactions.Location = new System.Drawing.Point(0, 41);
             this.gridTransactions.Name = "gridTransactions";
             this.gridTransactions.RowHeadersVisible = false;
+            this.gridTransactions.ReadOnly = true;
             this.gridTransactions.Size = new System.Drawing.Size(240, 208);
             this.gridTransactions.TabIndex = 2;
             this.gridTransactions.TableStyles.Add(this.dataGridTableStyleTransaction);
@@ -594,16 +595,7 @@ namespace MobileWallet.Gui
         {
             int currentRow = this.gridTransactions.CurrentRowIndex;
 
-            // Once shown, Mono's DataGrid fails when its list grows from empty under it, so the grid
-            // lets go of the list while it is swapped and takes the new one afresh.
-            bool rebindGrid = this.gridTransactions.IsHandleCreated;
-            if (rebindGrid)
-                this.gridTransactions.DataSource = null;
-
-            this.transactionBindingSource.DataSource = Transaction.FilterListForBinding(((Account)this.accountBindingSource.Current).Transactions, this.mnuShowVoidTransactions.Checked);
-
-            if (rebindGrid)
-                this.gridTransactions.DataSource = this.transactionBindingSource;
+            UiUtils.SwapGridList(this.gridTransactions, this.transactionBindingSource, Transaction.FilterListForBinding(((Account)this.accountBindingSource.Current).Transactions, this.mnuShowVoidTransactions.Checked));
 
             if (!dontSelect && this.transactionBindingSource.Count > 0 && currentRow > -1)
             {
@@ -785,7 +777,7 @@ namespace MobileWallet.Gui
                 bool wasVoid = ((Transaction)transactionBindingSource.Current).IsVoid;
                 if (wasVoid)
                 {
-                    if (MessageBox.Show("Editing a reconciled transaction causes it to no longer be void. Would you like to continue?", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
+                    if (MessageBox.Show("Editing a void transaction causes it to no longer be void. Would you like to continue?", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
                     {
                         return;
                     }

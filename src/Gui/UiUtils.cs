@@ -1,4 +1,6 @@
+using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace MobileWallet.Gui
@@ -21,6 +23,40 @@ namespace MobileWallet.Gui
                 grid.UnSelect(grid.CurrentRowIndex);
                 grid.Select(ht.Row);
                 grid.CurrentRowIndex = ht.Row;
+            }
+        }
+
+        // Binds the grid's binding source to a new list. Once shown, Mono's DataGrid fails when its
+        // list grows from empty under it, and keeps an edit box with the old text over the current
+        // cell, so the grid lets go of the list while it is swapped and takes the new one afresh.
+        public static void SwapGridList(DataGrid grid, BindingSource bindingSource, object list)
+        {
+            bool rebindGrid = grid.IsHandleCreated;
+            if (rebindGrid)
+                grid.DataSource = null;
+
+            bindingSource.DataSource = list;
+
+            if (rebindGrid)
+                grid.DataSource = bindingSource;
+        }
+
+        // Parses the text of a bound amount box as the handheld's binding does. While the text does
+        // not parse yet (a lone "-" as a negative amount is typed, an empty box), the handheld
+        // leaves it in the box and keeps the value; Mono's binding would throw, so the value the
+        // object holds is handed back instead.
+        public static void ParseAmount(object sender, ConvertEventArgs e)
+        {
+            float amount;
+            if (float.TryParse(e.Value as string, NumberStyles.Any, CultureInfo.CurrentCulture, out amount))
+            {
+                e.Value = amount;
+            }
+            else
+            {
+                Binding binding = (Binding)sender;
+                object current = binding.BindingManagerBase.Current;
+                e.Value = TypeDescriptor.GetProperties(current)[binding.BindingMemberInfo.BindingField].GetValue(current);
             }
         }
     }
