@@ -190,6 +190,13 @@ namespace MobileWallet.Tests
                 Assert.Equal(7f, AccountOf(form).ClosingBalance);
                 Assert.Equal(7f, float.Parse(form.Controls.Find("lblClosingBalanceValue", true)[0].Text, NumberStyles.Any));
                 Assert.Equal(new[] { -3f }, Amounts(form));
+
+                // Reconciling the void transaction brings it back into the balance.
+                Workspace.Call(form, "ClickShowVoidTransactions");
+                Bound(form).Position = Bound(form).IndexOf(transaction);
+                Workspace.Call(form, "ToggleReconciled");
+                Assert.True(transaction.IsReconciled);
+                Assert.Equal(3f, float.Parse(form.Controls.Find("lblClosingBalanceValue", true)[0].Text, NumberStyles.Any));
             }
         }
 

@@ -268,6 +268,7 @@ namespace MobileWallet.Gui
             this.lblMobileWalletDotSourceForgeDotNet2.TabIndex = 3;
             this.lblMobileWalletDotSourceForgeDotNet2.Text = "http://mobilewallet.example/";
             this.lblMobileWalletDotSourceForgeDotNet2.TextAlign = ContentAlignment.TopCenter;
+            this.lblMobileWalletDotSourceForgeDotNet2.Click += new EventHandler(this.LinkLabels_Click);
             // 
             // label1
             // 

@@ -402,6 +402,9 @@ namespace MobileWallet.Gui
 						_fullAccountsList = new List<Account>();
 						accountBindingSource.DataSource = new List<Account>();
 						_payeesList = new List<Payee>();
+						// As on the other paths, the flag is set before the prompt, so that the
+						// prompt and the account dialog re-activating the form do not restart startup.
+						_gridLoaded = true;
 						if (MessageBox.Show("Welcome to Beldatra's Mobile Wallet!\r\nWould you like to add your first account now?", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 						{
 							NewAccount();

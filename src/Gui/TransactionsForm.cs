@@ -919,7 +919,8 @@ namespace MobileWallet.Gui
                 this._dontUpdateMarkedAs = false;
 
                 // The new reconciled state is saved to the database before the menu checks are
-                // updated.
+                // updated. Reconciling a void transaction clears its void mark.
+                bool wasVoid = transaction.IsVoid;
                 transaction.IsReconciled = !transaction.IsReconciled;
 
                 Transactions t = new Transactions();
@@ -933,6 +934,10 @@ namespace MobileWallet.Gui
                 // column; Mono's grid needs to be told to repaint as well.
                 transactionBindingSource[transactionBindingSource.Position] = transaction;
                 this.gridTransactions.Invalidate();
+
+                //The closing balance is affected when a void mark was cleared
+                if (wasVoid)
+                    RecalculateClosingBalance((Account)accountBindingSource.Current);
             }
             finally
             {
