@@ -51,8 +51,9 @@ namespace MobileWallet.Data
                       "FROM " +
                       " DbVersion ";
 
-                // Replaces the first command without disposing it; only the last command is
-                // disposed in finally.
+                // The first command is disposed before it is replaced; the second is disposed in
+                // finally.
+                command.Dispose();
                 command = new SqlCeCommand(sql, connection);
                 command.CommandType = CommandType.Text;
 
@@ -101,6 +102,12 @@ namespace MobileWallet.Data
                 // undoes all earlier ones.
                 upgradeStatements.ForEach(sql =>
                     {
+                        // The previous statement's command is disposed before it is replaced; the
+                        // last one is disposed in finally.
+                        if (command != null)
+                        {
+                            command.Dispose();
+                        }
                         command = new SqlCeCommand(sql, connection);
                         command.Transaction = transaction;
                         command.CommandType = CommandType.Text;

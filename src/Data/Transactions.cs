@@ -50,7 +50,7 @@ namespace MobileWallet.Data
                 selectCommand.CommandType = CommandType.Text;
 
                 parameter = new SqlCeParameter();
-                parameter.DbType = DbType.Int16;
+                parameter.DbType = DbType.Int32;
                 parameter.Value = accountId;
                 selectCommand.Parameters.Add(parameter);
 
@@ -344,6 +344,10 @@ namespace MobileWallet.Data
                 if (updateCommand != null)
                 {
                     updateCommand.Dispose();
+                }
+                if (dbTransaction != null)
+                {
+                    dbTransaction.Dispose();
                 }
                 if (connection != null)
                 {
