@@ -241,7 +241,7 @@ namespace MobileWallet.Tests
                 GridColumnStylesCollection columns = ((DataGridTableStyle)Workspace.Field(form, "dataGridTableStyleTransaction")).GridColumnStyles;
                 for (int i = 0; i < widths.Length; i++)
                     columns[i].Width = widths[i];
-                Workspace.Call(form, "TransactionForm_Closing", form, new CancelEventArgs());
+                Workspace.Call(form, "TransactionsForm_Closing", form, new CancelEventArgs());
             }
             using (TransactionsForm form = Opened(0))
             {

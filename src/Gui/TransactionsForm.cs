@@ -15,7 +15,7 @@ namespace MobileWallet.Gui
         private Microsoft.WindowsCE.Forms.InputPanel sip;
         private Panel pnlTop;
         private Label lblAccountName;
-        private Label lblIOpeningBalance;
+        private Label lblOpeningBalance;
         private BindingSource accountBindingSource;
         private Label lblOpeningBalanceValue;
         private Panel pnlBottom;
@@ -111,7 +111,7 @@ namespace MobileWallet.Gui
             this.lblClosingBalanceValue = new Label();
             this.lblClosingBalance = new Label();
             this.pnlTop = new Panel();
-            this.lblIOpeningBalance = new Label();
+            this.lblOpeningBalance = new Label();
             this.lblOpeningBalanceValue = new Label();
             this.lblAccountName = new Label();
             this.sip = new Microsoft.WindowsCE.Forms.InputPanel();
@@ -327,7 +327,7 @@ namespace MobileWallet.Gui
             // 
             // pnlTop
             // 
-            this.pnlTop.Controls.Add(this.lblIOpeningBalance);
+            this.pnlTop.Controls.Add(this.lblOpeningBalance);
             this.pnlTop.Controls.Add(this.lblOpeningBalanceValue);
             this.pnlTop.Controls.Add(this.lblAccountName);
             this.pnlTop.Dock = System.Windows.Forms.DockStyle.Top;
@@ -335,12 +335,12 @@ namespace MobileWallet.Gui
             this.pnlTop.Name = "pnlTop";
             this.pnlTop.Size = new System.Drawing.Size(240, 41);
             // 
-            // lblIOpeningBalance
+            // lblOpeningBalance
             // 
-            this.lblIOpeningBalance.Location = new System.Drawing.Point(3, 20);
-            this.lblIOpeningBalance.Name = "lblIOpeningBalance";
-            this.lblIOpeningBalance.Size = new System.Drawing.Size(101, 20);
-            this.lblIOpeningBalance.Text = "Opening Balance";
+            this.lblOpeningBalance.Location = new System.Drawing.Point(3, 20);
+            this.lblOpeningBalance.Name = "lblOpeningBalance";
+            this.lblOpeningBalance.Size = new System.Drawing.Size(101, 20);
+            this.lblOpeningBalance.Text = "Opening Balance";
             // 
             // lblOpeningBalanceValue
             // 
@@ -508,9 +508,9 @@ namespace MobileWallet.Gui
             this.Menu = this.mnuMain;
             this.Name = "TransactionsForm";
             this.Text = "Beldatra's Mobile Wallet";
-            this.Activated += new System.EventHandler(this.TransactionForm_Activated);
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.TransactionForm_Closing);
-            this.Resize += new System.EventHandler(this.TransactionForm_Resize);
+            this.Activated += new System.EventHandler(this.TransactionsForm_Activated);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.TransactionsForm_Closing);
+            this.Resize += new System.EventHandler(this.TransactionsForm_Resize);
             this.pnlMain.ResumeLayout(false);
             this.pnlBottom.ResumeLayout(false);
             this.pnlTop.ResumeLayout(false);
@@ -618,7 +618,7 @@ namespace MobileWallet.Gui
             this.ctxShowVoidTransactions.Checked = Settings.ShowVoidTransactions;
 
             //Restore the column widths
-            MobileWallet.Business.Settings.TransactionFormColumnWidth colWidth;
+            Settings.TransactionFormColumnWidth colWidth;
             // Saved widths are keyed by column position in the table style. A stored value of zero
             // or less keeps the designer width.
             foreach (DataGridTextBoxColumn tbCol in this.dataGridTableStyleTransaction.GridColumnStyles)
@@ -674,7 +674,7 @@ namespace MobileWallet.Gui
         /// Activation and resize can change the space available without raising EnabledChanged, so
         /// the layout is checked again here.
         /// </summary>
-        private void TransactionForm_Activated(object sender, EventArgs e)
+        private void TransactionsForm_Activated(object sender, EventArgs e)
         {
             CheckSipEnabled();
             // Mono's grid takes its list only when shown, and then starts on the first row; it is
@@ -683,7 +683,7 @@ namespace MobileWallet.Gui
                 this.gridTransactions.CurrentRowIndex = this.transactionBindingSource.Position;
         }
 
-        private void TransactionForm_Resize(object sender, EventArgs e)
+        private void TransactionsForm_Resize(object sender, EventArgs e)
         {
             CheckSipEnabled();
         }
@@ -724,10 +724,10 @@ namespace MobileWallet.Gui
                 this.gridTransactions.Select(this.transactionBindingSource.Position);
         }
 
-        private void TransactionForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void TransactionsForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             //Save the column widths
-            MobileWallet.Business.Settings.TransactionFormColumnWidth colWidth;
+            Settings.TransactionFormColumnWidth colWidth;
             // Widths are stored by column position, matching RestoreSettings.
             foreach (DataGridTextBoxColumn tbCol in this.dataGridTableStyleTransaction.GridColumnStyles)
             {
