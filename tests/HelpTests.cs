@@ -21,7 +21,7 @@ namespace MobileWallet.Tests
                     tabs = new[] { about.Controls.Find("tbgAbout", true)[0].Text, about.Controls.Find("tbgMoreAbout", true)[0].Text };
                     version = about.Controls.Find("lblVersion", true)[0].Text;
                     logo = ((PictureBox)about.Controls.Find("picLogo", true)[0]).Image != null;
-                    text = about.Controls.Find("label1", true)[0].Text;
+                    text = about.Controls.Find("lblDescription", true)[0].Text;
                     Workspace.Call(about, "mnuOk_Click", about, System.EventArgs.Empty);
                 }))
             {

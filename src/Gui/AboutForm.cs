@@ -28,7 +28,7 @@ namespace MobileWallet.Gui
         private LinkLabel lblWpClipartDotCom;
         private Label lblMobileWalletLogoIsFrom;
         private LinkLabel lblMobileWalletDotSourceForgeDotNet2;
-        private Label label1;
+        private Label lblDescription;
 
         public AboutForm()
         {
@@ -125,7 +125,7 @@ namespace MobileWallet.Gui
             this.lblWpClipartDotCom = new LinkLabel();
             this.lblVisitTheWebsite = new Label();
             this.lblMobileWalletDotSourceForgeDotNet2 = new LinkLabel();
-            this.label1 = new Label();
+            this.lblDescription = new Label();
             this.tbcMain.SuspendLayout();
             this.tbgAbout.SuspendLayout();
             this.tbgMoreAbout.SuspendLayout();
@@ -224,7 +224,7 @@ namespace MobileWallet.Gui
             // 
             // tbgMoreAbout
             // 
-            this.tbgMoreAbout.Controls.Add(this.label1);
+            this.tbgMoreAbout.Controls.Add(this.lblDescription);
             this.tbgMoreAbout.Controls.Add(this.lblMobileWalletDotSourceForgeDotNet2);
             this.tbgMoreAbout.Controls.Add(this.lblVisitTheWebsite);
             this.tbgMoreAbout.Controls.Add(this.lblWpClipartDotCom);
@@ -270,14 +270,14 @@ namespace MobileWallet.Gui
             this.lblMobileWalletDotSourceForgeDotNet2.TextAlign = ContentAlignment.TopCenter;
             this.lblMobileWalletDotSourceForgeDotNet2.Click += new EventHandler(this.LinkLabels_Click);
             // 
-            // label1
+            // lblDescription
             // 
-            this.label1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.label1.Font = new Font("Tahoma", 8F, FontStyle.Regular);
-            this.label1.Location = new Point(7, 84);
-            this.label1.Name = "label1";
-            this.label1.Size = new Size(226, 161);
-            this.label1.Text = resources.GetString("label1.Text");
+            this.lblDescription.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblDescription.Font = new Font("Tahoma", 8F, FontStyle.Regular);
+            this.lblDescription.Location = new Point(7, 84);
+            this.lblDescription.Name = "lblDescription";
+            this.lblDescription.Size = new Size(226, 161);
+            this.lblDescription.Text = resources.GetString("lblDescription.Text");
             // 
             // AboutForm
             // 
