@@ -4,7 +4,6 @@ namespace MobileWallet.Data
     using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlServerCe;
-    using MobileWallet.Data;
 
     /// <summary>
     /// Reads the stored schema version and applies upgrade statements; each call opens and closes
@@ -40,11 +39,11 @@ namespace MobileWallet.Data
                 command.CommandType = CommandType.Text;
 
                 // COUNT of matching table names, so 0 means the DbVersion table is absent.
-                int DoesTableExist = Convert.ToInt32(command.ExecuteScalar());
+                int tableCount = Convert.ToInt32(command.ExecuteScalar());
 
                 // A database without the DbVersion table counts as version zero, so every upgrade
                 // applies.
-                if (DoesTableExist == 0) return 0;
+                if (tableCount == 0) return 0;
 
                 sql = "SELECT " +
                       " Version " +
@@ -59,8 +58,7 @@ namespace MobileWallet.Data
 
                 // Only the first row's Version is read; if the table is empty, ExecuteScalar
                 // returns null and Convert.ToInt32 turns it into 0.
-                int version = Convert.ToInt32(command.ExecuteScalar());
-                return version;
+                return Convert.ToInt32(command.ExecuteScalar());
             }
             finally
             {

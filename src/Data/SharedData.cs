@@ -25,8 +25,7 @@ namespace MobileWallet.Data
                     command.Transaction = transaction;
                 }
 
-                int identity = Convert.ToInt32(command.ExecuteScalar());
-                return identity;
+                return Convert.ToInt32(command.ExecuteScalar());
             }
             finally
             {

@@ -20,7 +20,7 @@ namespace MobileWallet.Data
         /// </summary>
         public List<Transaction> GetList(int accountId, string accountName)
         {
-            string SELECT_SQL =
+            const string SELECT_SQL =
                 @"SELECT
                     [Transaction].Id, 
 	                DateAdded, 
@@ -36,10 +36,10 @@ namespace MobileWallet.Data
                 ORDER BY
 	                DateAdded";
 
-            SqlCeConnection connection = default(SqlCeConnection);
-            SqlCeCommand selectCommand = default(SqlCeCommand);
+            SqlCeConnection connection = null;
+            SqlCeCommand selectCommand = null;
             SqlCeParameter parameter;
-            SqlCeDataReader dataReader = default(SqlCeDataReader);
+            SqlCeDataReader dataReader = null;
 
             try
             {
@@ -86,7 +86,7 @@ namespace MobileWallet.Data
                 }
                 if (connection != null)
                 {
-                    if (connection.State != System.Data.ConnectionState.Closed)
+                    if (connection.State != ConnectionState.Closed)
                     {
                         connection.Close();
                     }
@@ -108,8 +108,8 @@ namespace MobileWallet.Data
                 WHERE
 	                Id = ?";
 
-            SqlCeConnection connection = default(SqlCeConnection);
-            SqlCeCommand updateCommand = default(SqlCeCommand);
+            SqlCeConnection connection = null;
+            SqlCeCommand updateCommand = null;
 
             try
             {
@@ -167,9 +167,9 @@ namespace MobileWallet.Data
 	                ?
                 )";
 
-            SqlCeConnection connection = default(SqlCeConnection);
-            SqlCeTransaction dbTransaction = default(SqlCeTransaction);
-            SqlCeCommand insertCommand = default(SqlCeCommand);
+            SqlCeConnection connection = null;
+            SqlCeTransaction dbTransaction = null;
+            SqlCeCommand insertCommand = null;
 
             try
             {
@@ -270,9 +270,9 @@ namespace MobileWallet.Data
                 WHERE
 	                Id = ?";
 
-            SqlCeConnection connection = default(SqlCeConnection);
-            SqlCeTransaction dbTransaction = default(SqlCeTransaction);
-            SqlCeCommand updateCommand = default(SqlCeCommand);
+            SqlCeConnection connection = null;
+            SqlCeTransaction dbTransaction = null;
+            SqlCeCommand updateCommand = null;
 
             try
             {
