@@ -308,10 +308,9 @@ namespace MobileWallet.Business
         /// </summary>
         public object Clone()
         {
-            Transaction clonedTransaction = new Transaction(this.Id, this.DateAdded,
+            return new Transaction(this.Id, this.DateAdded,
                 this.AccountId, this.AccountName, this.PayeeId, this.PayeeName,
                 this.Amount, this.MarkedAs);
-            return clonedTransaction;
         }
 
         /// <summary>

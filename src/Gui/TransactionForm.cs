@@ -453,14 +453,14 @@ namespace MobileWallet.Gui
         {
             Data.Transactions transactions = new MobileWallet.Data.Transactions();
 
-            transactions.Update(((Transaction)transactionBindingSource.Current));
+            transactions.Update((Transaction)transactionBindingSource.Current);
         }
 
         private void InsertTransaction()
         {
             Data.Transactions transactions = new MobileWallet.Data.Transactions();
 
-            transactions.Add(((Transaction)transactionBindingSource.Current));
+            transactions.Add((Transaction)transactionBindingSource.Current);
         }
 
         #endregion
