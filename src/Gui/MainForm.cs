@@ -387,11 +387,11 @@ namespace MobileWallet.Gui
 
 						LoadAccounts();
 						//These things happen on a separate thread so the form appears ready to use
-						WaitCallback doThings = new WaitCallback(LoadPayeesOnThread);
+						WaitCallback loadPayees = new WaitCallback(LoadPayeesOnThread);
 						// The event must exist before the work item is queued, because
 						// LoadPayeesOnThread calls Set on it.
 						_waitForPayeeLoad = new ManualResetEvent(false);
-						ThreadPool.QueueUserWorkItem(doThings);
+						ThreadPool.QueueUserWorkItem(loadPayees);
 					}
 					else if (createDatabaseResult == CreateDatabaseResult.NewDbCreated)
 					{
